@@ -86,7 +86,7 @@ public class Extension : NetworkBehaviour
     public int Wave(int from, int to, int duration, int offset, int time)
     {
         float range = ((to - from) * 0.5f);
-        return Mathf.RoundToInt(from + range + Mathf.Sin(((time + duration * offset) / duration) * (Mathf.PI * 2)) * range);
+        return Mathf.RoundToInt(from + range + Mathf.Sin(((time + duration * offset) / (float)duration) * (Mathf.PI * 2)) * range);
     }
 
     public float Wave(float from, float to, float duration, float offset, float time)

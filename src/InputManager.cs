@@ -79,6 +79,7 @@ public class InputManager : Extension
         {
             // Stored bindings use the control name as key, with the inspector default as fallback.
             key.keyCode.text = PlayerPrefs.GetString(buttonControls[i].name.ToString(), buttonControls[i].keyCode.ToString());
+            buttonControls[i].keyCode = (KeyCode)System.Enum.Parse(typeof(KeyCode), key.keyCode.text);
             // Gamepad bindings use the control name plus "Gamepad" as their key.
             key.controller.text = PlayerPrefs.GetString(buttonControls[i].name.ToString() + "Gamepad", buttonControls[i].gamepadCode.ToString());
 

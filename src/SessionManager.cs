@@ -88,7 +88,7 @@ public class SessionManager : MonoBehaviour
 	/// @fn void JoinServer()
 	public void JoinServer(MatchInfoSnapshot serverInfo)
 	{
-
+		networkManager.matchMaker.JoinMatch(serverInfo.networkId, "", "", "", 0, 0, networkManager.OnMatchJoined);
 	}
 
 	/// @fn void SetRoomSize(float size)
@@ -137,6 +137,8 @@ public class SessionManager : MonoBehaviour
 		{
 			Debug.Log("Session: " + roomName + ", Players: " + roomSize);
 			// Hosting starts only with a non-empty name.
+			networkManager.matchName = roomName;
+			networkManager.matchSize = roomSize;
 			networkManager.StartHost();
 		}
 	}

@@ -92,8 +92,9 @@ public class Turret2 : Extension {
                 case WeaponType.Beam:
                     newHeat = turret1.turretController.activWeapon.beamHeat;
                     // Heat rises by deltaTime per call while it is at or under maxBeamHeat and not
-                    // cooling down. An infinite beam keeps the same heat.
-                    if (newHeat <= turret1.turretController.activWeapon.maxBeamHeat)
+                    // cooling down. An infinite beam keeps the same heat. Past maxBeamHeat it cools
+                    // down to zero before it heats up again.
+                    if (newHeat <= turret1.turretController.activWeapon.maxBeamHeat || turret1.turretController.activWeapon.coolingDown)
                     {
                         if (!turret1.turretController.activWeapon.coolingDown)
                         {

@@ -9,6 +9,9 @@ public class WeaponManager : Extension {
     public Camera weaponCamera;
 	public WeaponSystem weaponSystem;
 	public WeaponPosition weaponPosition = WeaponPosition.Right;
+    public Vector3 WeaponLeft = new Vector3(-0.4f, -0.2f, 0.5f);
+    public Vector3 WeaponCenter = new Vector3(0f, -0.2f, 0.5f);
+    public Vector3 WeaponRight = new Vector3(0.4f, -0.2f, 0.5f);
 
 	public override void Wakeful()
     {
