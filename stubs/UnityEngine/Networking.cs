@@ -44,7 +44,6 @@ namespace UnityEngine.Networking
     public class NetworkConnection
     {
         public int connectionId;
-        public string address;
     }
 
     public sealed class NetworkIdentity : MonoBehaviour
@@ -142,10 +141,9 @@ namespace UnityEngine.Networking
         {
             if (!NetworkServer.active)
                 return;
-            connection = new NetworkConnection { connectionId = NetworkServer.connections.Count, address = serverIp };
+            connection = new NetworkConnection { connectionId = NetworkServer.connections.Count };
             NetworkServer.connections.Add(connection);
             NetworkManager.singleton.OnServerConnect(connection);
-            NetworkManager.singleton.OnClientConnect(connection);
         }
     }
 
@@ -157,9 +155,7 @@ namespace UnityEngine.Networking
         public string matchName = "default";
         public uint matchSize = 4;
         [NonSerialized] public NetworkMatch matchMaker;
-        [NonSerialized] public MatchInfo matchInfo;
         [NonSerialized] public NetworkClient client;
-        [NonSerialized] public bool isNetworkActive;
 
         void Awake()
         {
@@ -169,15 +165,12 @@ namespace UnityEngine.Networking
         public NetworkClient StartHost()
         {
             NetworkServer.active = true;
-            isNetworkActive = true;
             NetworkServer.SpawnObjects();
-            OnStartHost();
             return StartClient();
         }
 
         public NetworkClient StartClient()
         {
-            isNetworkActive = true;
             client = new NetworkClient();
             client.Connect(networkAddress, networkPort);
             return client;
@@ -188,7 +181,6 @@ namespace UnityEngine.Networking
             OnStopHost();
             NetworkServer.Reset();
             client = null;
-            isNetworkActive = false;
         }
 
         public void StartMatchMaker()
@@ -200,14 +192,11 @@ namespace UnityEngine.Networking
         {
             if (!success)
                 return;
-            this.matchInfo = matchInfo;
             StartClient();
         }
 
-        public virtual void OnStartHost() { }
         public virtual void OnStopHost() { }
         public virtual void OnServerConnect(NetworkConnection conn) { }
-        public virtual void OnClientConnect(NetworkConnection conn) { }
     }
 
     public class NetworkLobbyManager : NetworkManager
@@ -222,7 +211,6 @@ namespace UnityEngine.Networking
 
     public struct NetworkBroadcastResult
     {
-        public string serverAddress;
         public byte[] broadcastData;
     }
 
@@ -267,7 +255,7 @@ namespace UnityEngine.Networking
                 return;
             foreach (NetworkDiscovery listener in FindObjectsOfType<NetworkDiscovery>().Where(d => d.isClient && d.enabled))
             {
-                listener.broadcastsReceived[address] = new NetworkBroadcastResult { serverAddress = address, broadcastData = Encoding.Unicode.GetBytes(broadcastData) };
+                listener.broadcastsReceived[address] = new NetworkBroadcastResult { broadcastData = Encoding.Unicode.GetBytes(broadcastData) };
                 listener.OnReceivedBroadcast(address, broadcastData);
             }
         }
@@ -296,8 +284,6 @@ namespace UnityEngine.Networking.Match
     public class MatchInfo
     {
         public NetworkID networkId;
-        public string address = "localhost";
-        public int port = 7777;
     }
 
     public class NetworkMatch : MonoBehaviour

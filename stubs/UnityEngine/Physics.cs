@@ -24,14 +24,6 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    public enum ForceMode
-    {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange,
-    }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -39,12 +31,8 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-                force = force / mass;
-            velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force;
-        }
+        // A force applied over one physics step.
+        public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
     }
 
     public struct ContactPoint
@@ -58,15 +46,12 @@ namespace UnityEngine
         public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct LayerMask
@@ -103,7 +88,7 @@ namespace UnityEngine
                 float d;
                 // As in Unity, a box that holds the ray's origin is not hit.
                 if (!b.Contains(ray.origin) && b.IntersectRay(ray, out d) && d <= maxDistance && d < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
             }
             return hitInfo.collider != null;
         }

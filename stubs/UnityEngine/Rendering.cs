@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
         Vector3[] m_Normals = new Vector3[0];
         readonly List<int[]> m_Triangles = new List<int[]>();
 
@@ -49,7 +48,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         // Each renderer has its own material, as Renderer.material gives in Unity.
         [System.NonSerialized] public Material material = new Material();
 

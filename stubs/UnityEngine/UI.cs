@@ -129,22 +129,14 @@ namespace UnityEngine.EventSystems
         public bool forceModuleActive;
     }
 
-    public class BaseEventData
-    {
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 delta;
 
         public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
