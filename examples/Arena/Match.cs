@@ -56,7 +56,8 @@ public class Match
         menu.contentFolder.SetParent(menu.transform);
         var hud = Make<HUDManager>("HUD", null, Vector3.zero);
         hud.gameObject.AddComponent<Canvas>();
-        hud.ammImg = (RectTransform)Make<Image>("AmmoImage", hud.transform, Vector3.zero).transform;
+        hud.ammImg = (RectTransform)new GameObject("AmmoImage", typeof(RectTransform), typeof(Image)).transform;
+        hud.ammImg.SetParent(hud.transform);
         hud.ammoText = Make<Text>("Ammo", hud.transform, Vector3.zero);
         hud.move = Color.white;
         hud.rotation = Color.red;
@@ -147,11 +148,11 @@ public class Match
 
     static T Make<T>(string name, Transform parent, Vector3 position, Vector3? scale = null) where T : Component
     {
-        var g = new GameObject(name, typeof(RectTransform));
+        var g = new GameObject(name);
         g.transform.SetParent(parent);
         g.transform.position = position;
         g.transform.localScale = scale ?? Vector3.one;
-        return g.GetComponent<T>() ?? g.AddComponent<T>();
+        return g.AddComponent<T>();
     }
 
     static GameObject LobbyPlayer(string name, Color color)
