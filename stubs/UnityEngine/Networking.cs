@@ -43,7 +43,6 @@ namespace UnityEngine.Networking
 
     public class NetworkConnection
     {
-        public int connectionId;
     }
 
     public sealed class NetworkIdentity : MonoBehaviour
@@ -134,14 +133,13 @@ namespace UnityEngine.Networking
     public class NetworkClient
     {
         public NetworkConnection connection;
-        public bool isConnected { get { return connection != null; } }
 
         // Connects to the server of this process, when one runs.
         public void Connect(string serverIp, int serverPort)
         {
             if (!NetworkServer.active)
                 return;
-            connection = new NetworkConnection { connectionId = NetworkServer.connections.Count };
+            connection = new NetworkConnection();
             NetworkServer.connections.Add(connection);
             NetworkManager.singleton.OnServerConnect(connection);
         }

@@ -27,12 +27,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
         public bool useGravity = true;
         public bool isKinematic;
 
-        // A force applied over one physics step.
-        public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
+        // A force applied over one physics step, to a body of unit mass.
+        public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public struct ContactPoint
