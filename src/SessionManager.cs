@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
 using UnityEngine.UI;
+using Prototype.NetworkLobby;
 
 public class SessionManager : MonoBehaviour
 {
@@ -15,6 +16,7 @@ public class SessionManager : MonoBehaviour
 	[SerializeField]
 	private GameObject	serverListItem;															///< élément de la liste des sessions
 	public Transform	roomList;																///< interface de la liste des sessions
+	public LobbyJoinErrorPanel joinErrorPanel;													///< panneau d'erreur d'une session refusée
 
 	private bool		showPrivateServer;														///< recherche de session privée ?
 	private int			eloScoreTarget;															///< temp mm for match make
@@ -88,7 +90,17 @@ public class SessionManager : MonoBehaviour
 	/// @fn void JoinServer()
 	public void JoinServer(MatchInfoSnapshot serverInfo)
 	{
-		networkManager.matchMaker.JoinMatch(serverInfo.networkId, "", "", "", 0, 0, networkManager.OnMatchJoined);
+		networkManager.matchMaker.JoinMatch(serverInfo.networkId, "", "", "", 0, 0, (success, extendedInfo, matchInfo) =>
+		{
+			if (success)
+			{
+				networkManager.OnMatchJoined(success, extendedInfo, matchInfo);
+			}
+			else
+			{
+				joinErrorPanel.Display(extendedInfo, serverInfo.isPrivate, serverInfo, LobbyManager.s_Singleton);
+			}
+		});
 	}
 
 	/// @fn void SetRoomSize(float size)

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One weapon of a WeaponSystem. A player weapon fires on Fire01 through the local player's
-/// CmdManager; a turret's weapon is fired by RemoteFire.
+/// CmdManager, and its beam heats down once Fire01 is released; a turret's weapon is fired by
+/// RemoteFire.
 /// </summary>
 public class Weapon : Extension
 {
@@ -75,6 +76,10 @@ public class Weapon : Extension
                     cmd.CallLaunch(canFire, dryFire);
                     break;
             }
+        }
+        else if (type == WeaponType.Beam)
+        {
+            RemoteFire(false);
         }
     }
 

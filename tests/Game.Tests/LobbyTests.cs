@@ -188,10 +188,9 @@ public class LobbyTests : SceneTest
     }
 
     [Fact]
-    public void JoinErrorPanelRetriesWithTypedPassword()
+    public void PrivateRowShowsJoinErrorPanelAndRetries()
     {
         var lobby = Lobby();
-        lobby.StartMatchMaker();
         var match = HostedMatch("secret");
         var panel = Off<LobbyJoinErrorPanel>("JoinError");
         panel.infoText = Child<Text>("ErrorText", panel);
@@ -200,9 +199,13 @@ public class LobbyTests : SceneTest
         panel.joinButton = Child<Button>("Join", retry.transform);
         retry.SetActive(false);
         GameObject g = panel.gameObject;
+        var session = Session();
+        session.joinErrorPanel = panel;
 
-        panel.Display("Password needed", true, match, lobby);
-        Assert.True(g.activeSelf && retry.activeSelf);
+        session.roomList.GetComponentsInChildren<ServerBtn>().Single().JoinServer();
+        Engine.Frame();
+        Assert.True(g.activeSelf && retry.activeSelf && panel.infoText.text == "Wrong password");
+        Assert.True(match.currentSize == 1 && lobby.client == null);
         panel.passwordInput.text = "guess";
         panel.joinButton.onClick.Invoke();
         Engine.Frame();

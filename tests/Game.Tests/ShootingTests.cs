@@ -53,7 +53,7 @@ public class ShootingTests : SceneTest
     }
 
     [Fact]
-    public void LaunchThrowsFragmentsAndBeamStartsStream()
+    public void LaunchThrowsFragmentsAndBeamRunsWhileHeld()
     {
         var launcher = Second(out Match m, WeaponType.Projectile);
         launcher.capacity = 1;
@@ -77,9 +77,19 @@ public class ShootingTests : SceneTest
         Assert.Equal(2, system.fragments.Count);
         Assert.True(start + fragment.forward * 1.2f == fragment.position);
         launcher.type = WeaponType.Beam;
-        launcher.stream = Beam(new Vector3(10, 0, 10));
+        var stream = launcher.stream = Beam(new Vector3(10, 0, 10));
+        Body(new Vector3(10, 1, 10));
         Match.Run("Mouse0");
-        Assert.Equal(beamState.HeatUp, launcher.stream.currentState);
+        Assert.Equal(beamState.HeatUp, stream.currentState);
+        for (int i = 0; i < 55; i++) Match.Run("Mouse0");
+        Assert.Equal(beamState.Running, stream.currentState);
+        Match.Run("1");
+        Assert.Equal(beamState.HeatDown, stream.currentState);
+        Match.Run("55");
+        Assert.True(stream.currentState == beamState.Stop && stream.GetComponent<MeshRenderer>().material.GetFloat("_Cutoff") == 1);
+        Assert.False(stream.mParticleSystem.GetComponent<ParticleSystem>().isPlaying);
+        Match.Run("Mouse0");
+        Assert.Equal(beamState.HeatUp, stream.currentState);
     }
 
     [Fact]
