@@ -16,18 +16,23 @@ public class CmdManager : NetworkBehaviour
     [Command]
     void CmdFire(Vector3 raycastStartSpot, Vector3 direction, float range, Munition effect, float power, bool canFire, bool dryFire)
     {
+        // Range and the size of the power are the server's, from its copy of the shooter's
+        // weapon; only the sign, which the shooter flips with Fire02, comes from the client.
+        Weapon weapon = GameManager.Get().GetPlayerByID(netId.ToString()).weapon.activWeapon;
+
         if (canFire)
         {
             RaycastHit hit;
             Ray ray = new Ray(raycastStartSpot, direction);
 
 
-            if (Physics.Raycast(ray, out hit, range))
+            // A dry shot, with no ammunition left, hits nothing.
+            if (!dryFire && Physics.Raycast(ray, out hit, weapon.range))
             {
                 Hitbox hitInfo = hit.collider.transform.GetComponent<Hitbox>();
 
                 if (hitInfo != null)
-                    hitInfo.OnHitReceive(effect, power);
+                    hitInfo.OnHitReceive(effect, Mathf.Sign(power) * Mathf.Abs(weapon.power * weapon.munitionValue));
             }
 
             RpcFire(dryFire);

@@ -143,11 +143,14 @@ public class GameManager : Extension
 
         foreach (var p in players)
         {
+            // A player whose character was destroyed stays in the list, so it is skipped.
+            if (p == null) continue;
+
             p.Tick();
 
             p.GetComponentInChildren<Animator>().SetFloat("Speed", p.speed);
 
-            if (Input.GetKeyDown(KeyCode.T))
+            if (p.isLocalPlayer && Input.GetKeyDown(KeyCode.T))
             {
                 p.GetComponentInChildren<Animator>().SetTrigger("Taunt");
             }
@@ -223,7 +226,7 @@ public class GameManager : Extension
 
     public FirstPersonCharacter GetPlayerByID(string netID)
     {
-        return players.Where(p => p.GetID() == netID).FirstOrDefault();
+        return players.Where(p => p != null && p.GetID() == netID).FirstOrDefault();
     }
 
     public List<FirstPersonCharacter> GetPlayersList()
@@ -285,8 +288,8 @@ public class GameManager : Extension
         for (int i = 0; i < players.Count; i++)
         {
             // The alive flag makes each fall report once, even though this runs every physics
-            // step.
-            if (players[i].transform.position.y <= deathHeight && playersAlive[i] == true)
+            // step. It is read first, as a dead player's character may be destroyed.
+            if (playersAlive[i] == true && players[i].transform.position.y <= deathHeight)
             {
                 playersAlive[i] = false;
                 RpcPlayerDied(players[i].GetID());
@@ -317,6 +320,9 @@ public class GameManager : Extension
     [Command]
     public void CmdGetWinner()
     {
+        // The game pauses once a result is announced, so it is announced once.
+        if (GameIsPaused) return;
+
         // A lone survivor wins only if more than one player was registered. With 3 registered and
         // 2 fallen, one flag is still true and that player wins.
         if (playersAlive.Count(b => b) == 1 && playerCount > 1)

@@ -120,7 +120,7 @@ public class Hitbox : Extension
                             uObj.transform.localScale.z);
                         var localPosition = new Vector3(
                             uObj.transform.localPosition.x,
-                            uObj.transform.localPosition.y + power / 2,
+                            uObj.transform.localPosition.y - power / 2,
                             uObj.transform.localPosition.z);
                         uObj.CallCmdHitReceiveScale(effect, power, localPosition, localScale);
                     }

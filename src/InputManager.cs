@@ -59,9 +59,13 @@ public class InputManager : Extension
     private InputMenu menu;
     private Settings set;
 
+    // The inspector's keys, kept before any stored or rebound key replaces them.
+    private List<KeyCode> defaultKeys;
+
     public override void Wakeful()
     {
         set = FindObjectOfType<Settings>();
+        defaultKeys = buttonControls.Select(b => b.keyCode).ToList();
         menu = FindObjectOfType<InputMenu>();
         // Keys are matched to buttonControls by position, so the child order of contentFolder must
         // follow the list order, and there must be no more rows than controls.
@@ -78,7 +82,7 @@ public class InputManager : Extension
         foreach (KeyBinding key in keys)
         {
             // Stored bindings use the control name as key, with the inspector default as fallback.
-            key.keyCode.text = PlayerPrefs.GetString(buttonControls[i].name.ToString(), buttonControls[i].keyCode.ToString());
+            key.keyCode.text = PlayerPrefs.GetString(buttonControls[i].name.ToString(), defaultKeys[i].ToString());
             buttonControls[i].keyCode = (KeyCode)System.Enum.Parse(typeof(KeyCode), key.keyCode.text);
             // Gamepad bindings use the control name plus "Gamepad" as their key.
             key.controller.text = PlayerPrefs.GetString(buttonControls[i].name.ToString() + "Gamepad", buttonControls[i].gamepadCode.ToString());

@@ -50,6 +50,7 @@ public class InputMenu : Extension
                     }
                 }
                 // Cleared after any key event, so only one key is captured per selection.
+                currentKey.GetComponent<Image>().color = normal;
                 currentKey = null;
             }
         }

@@ -26,6 +26,8 @@ public class PowerUp : NetworkBehaviour {
     public void CmdOnItemPickup(string pickupNetID, Munition effect, string netid)
     {
         var pickup = GameManager.Get().GetPickupList().Where(o => o.GetID() == pickupNetID).FirstOrDefault();
+        // Another player may have taken it in the same physics step.
+        if (pickup == null) return;
         
         Collider[] c = Physics.OverlapBox(gameObject.transform.position, transform.localScale/2, Quaternion.identity, GameManager.Get().targetLayer);
         int i = UnityEngine.Random.Range(0, c.Length - 1);
@@ -36,7 +38,9 @@ public class PowerUp : NetworkBehaviour {
 
 	public override void OnNetworkDestroy() 
 	{
-		spawner.AllowRespawn ();
+		// Only the server's copy knows its spawner.
+		if (spawner != null)
+			spawner.AllowRespawn ();
 	}
 
 }

@@ -79,6 +79,9 @@ public class Turret2 : Extension {
             float smallestDistance = Mathf.Infinity;
             foreach (FirstPersonCharacter player in GameManager.Get().GetPlayersList())
             {
+                // A player whose character was destroyed stays in the list, so it is skipped.
+                if (player == null) continue;
+
                 float dist = (player.transform.position - turret1.turretController.transform.position).magnitude;
                 if (dist < smallestDistance)
                 {

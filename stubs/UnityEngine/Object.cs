@@ -212,19 +212,34 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Component : Object
     {
         [NonSerialized] internal GameObject go;
 
-        public GameObject gameObject { get { return go; } }
-        public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        // As in Unity, reaching the object of a destroyed component throws.
+        GameObject liveObject
+        {
+            get
+            {
+                if (destroyed) throw new MissingReferenceException("The " + GetType().Name + " has been destroyed.");
+                return go;
+            }
+        }
+
+        public GameObject gameObject { get { return liveObject; } }
+        public Transform transform { get { return liveObject.transform; } }
+        public string tag { get { return liveObject.tag; } set { liveObject.tag = value; } }
         public override string name { get { return go.name; } set { go.name = value; } }
 
-        public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+        public T GetComponent<T>() { return liveObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return liveObject.GetComponent(type); }
+        public T GetComponentInChildren<T>() { return liveObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return liveObject.GetComponentsInChildren<T>(); }
 
         public T GetComponentInParent<T>()
         {

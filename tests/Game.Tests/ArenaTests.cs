@@ -66,7 +66,7 @@ public class ArenaTests : SceneTest
         var box = Make<Rigidbody>("Box", new Vector3(0, 2, 0));
         box.gameObject.AddComponent<BoxCollider>();
         Engine.Frames(40);
-        Assert.True(box.gameObject == null);
+        Assert.True(box == null);
         Assert.True(can != null);
     }
 

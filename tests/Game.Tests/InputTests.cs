@@ -67,6 +67,8 @@ public class InputTests : SceneTest
         Assert.True(Row(ButtonOptions.Reload).buttonKey.GetComponent<Image>().color == menu.normal);
         Row(ButtonOptions.Fire01).buttonKey.onClick.Invoke();
         menu.ResetPlayerPrefs();
+        Assert.Equal("R", Row(ButtonOptions.Reload).keyCode.text);
+        Assert.Equal(KeyCode.R, m.game.inp.buttonControls[2].keyCode);
         Assert.True(Row(ButtonOptions.Fire01).buttonKey.GetComponent<Image>().color == menu.normal);
         Assert.Equal("none", PlayerPrefs.GetString("Reload", "none") + PlayerPrefs.GetString("Fire02", ""));
     }

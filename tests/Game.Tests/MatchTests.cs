@@ -33,7 +33,7 @@ public class MatchTests : SceneTest
         Match.Run("T KeyboardHorizontal=1 KeyboardVertical=1");
         Assert.Equal(5 * Mathf.Sqrt(2), models[0].GetFloat("Speed"), 4);
         Assert.Equal(0, models[1].GetFloat("Speed"));
-        Assert.True(models.All(a => a.GetBool("Taunt")));
+        Assert.True(models[0].GetBool("Taunt") && !models[1].GetBool("Taunt"));
         Assert.True(m.players[0].weapon.activWeapon.playerWeapon);
         Assert.False(m.players[1].weapon.activWeapon.playerWeapon);
     }
@@ -77,6 +77,7 @@ public class MatchTests : SceneTest
     public void LocalPlayerAtDeathHeightDiesOnceAndLeaves()
     {
         var m = Started();
+        Join(m);
         m.players[0].transform.position = new Vector3(-1, -9.99f, 0);
         Engine.Frame();
         Assert.True(m.players[0].isAlive);
@@ -87,10 +88,13 @@ public class MatchTests : SceneTest
         Assert.Single(GameObject.FindGameObjectsWithTag("MainCamera"));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.False(m.game.hM.GetComponent<Canvas>().enabled);
-        // Dead once: the next physics step leaves the cursor alone.
+        // Dead once: the next physics steps leave the cursor alone.
         Cursor.lockState = CursorLockMode.Locked;
-        Engine.Frame();
+        Engine.Frames(10);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        m.players[1].transform.position = new Vector3(0, -11, 0);
+        Engine.Frame();
+        Assert.Equal("Player 2 wins!", m.lobby.victoryScreen.victoryText.text);
     }
 
     [Fact]
@@ -104,6 +108,9 @@ public class MatchTests : SceneTest
         Assert.Equal(new Color(1, 0, 0, 0.5f), screen.GetComponent<Image>().color);
         Assert.True(m.game.GameIsPaused && !m.game.hM.GetComponent<Canvas>().enabled);
         Assert.True(m.players[1] != null);
+        screen.victoryText.text = "";
+        Engine.Frame();
+        Assert.Equal("", screen.victoryText.text);
         Assert.Empty(GameObject.FindGameObjectsWithTag("MainCamera"));
         Engine.Frames(245);
         Assert.True(screen.gameObject.activeSelf && NetworkServer.active);

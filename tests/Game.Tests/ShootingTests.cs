@@ -48,6 +48,7 @@ public class ShootingTests : SceneTest
             Assert.True(i >= 10 || Object.FindObjectOfType<UseableObject>().transform.localRotation == Quaternion.Euler(0, 0, 6));
         }
         Assert.Equal("0 / 2", weapon.ammo);
+        Assert.True(Object.FindObjectOfType<UseableObject>().transform.localRotation == Quaternion.Euler(0, 0, 12));
         m.players[1].GetComponent<CmdManager>().CallFire(Vector3.zero, Vector3.up, 9, Munition.Rotation, 3, true, false);
         Assert.Equal("10 / 10", m.players[1].weapon.activWeapon.ammo);
     }
@@ -123,7 +124,7 @@ public class ShootingTests : SceneTest
     [InlineData(Direction.Forward, 1, 0, 0, -1)]
     [InlineData(Direction.Backward, -1, 0, 0, 1)]
     [InlineData(Direction.Up, 0, 1, 0, 1)]
-    [InlineData(Direction.Down, 0, -1, 0, 1)]
+    [InlineData(Direction.Down, 0, -1, 0, -1)]
     [InlineData(Direction.Left, 0, 0, 1, -1)]
     [InlineData(Direction.Right, 0, 0, -1, 1)]
     public void HitsTurnAndGrowTheBlock(Direction direction, float x, float y, float z, float shift)
@@ -168,12 +169,12 @@ public class ShootingTests : SceneTest
         Engine.Frames(10);
         pickup = m.game.GetPickupList().Single();
         Assert.True(new Vector3(1, 1.25f, 0) == pickup.transform.position);
-        // Only a spawner in GameManager.respawner spawns again.
+        // Only a spawner in GameManager.respawner spawns again; of two touching it, one takes it.
         m.game.respawner.Clear();
-        pickup.transform.position = m.players[1].transform.position;
+        pickup.transform.position = m.players[0].transform.position = m.players[1].transform.position;
         Engine.Frames(600);
         Assert.Empty(Object.FindObjectsOfType<PowerUp>());
-        Assert.Equal(Munition.Scale, m.players[1].weapon.activWeapon.effect);
+        Assert.Equal(Munition.Rotation, m.players[1].weapon.activWeapon.effect);
     }
 
     [Fact]

@@ -30,6 +30,10 @@ namespace Prototype.NetworkLobby
                 joinButton.onClick.AddListener(delegate { JoinMatch(networkID, lobbyManager); });
                 joinButton.onClick.AddListener(delegate { gameObject.SetActive(false); });
             }
+            else
+            {
+                joinButton.transform.parent.gameObject.SetActive(false);
+            }
 
             gameObject.SetActive(true);
         }
