@@ -62,10 +62,10 @@ public class Turret2 : Extension {
     [Command]
     public void CmdGetClosestTarget(string netID)
     {
-        Turret2 turret1 = GetTurretByID(netID);
+        Turret2 turret = GetTurretByID(netID);
         // Only Projectile and Raycast push nextShotTime forward, so a Beam turret passes this gate
         // on every call.
-        if (turret1.nextShotTime <= Time.time)
+        if (turret.nextShotTime <= Time.time)
         {
             // BEAM WEAPON STUFF
             float newHeat = -1f;
@@ -74,7 +74,7 @@ public class Turret2 : Extension {
             bool beaming = false;
 
             // GET CLOSEST TARGET
-            Vector3 targetLocation = new Vector3(0, turret1.turretController.transform.position.y, 0);
+            Vector3 targetLocation = new Vector3(0, turret.turretController.transform.position.y, 0);
             // Infinity lets the first player always become the current closest.
             float smallestDistance = Mathf.Infinity;
             foreach (FirstPersonCharacter player in GameManager.Get().GetPlayersList())
@@ -82,7 +82,7 @@ public class Turret2 : Extension {
                 // A player whose character was destroyed stays in the list, so it is skipped.
                 if (player == null) continue;
 
-                float dist = (player.transform.position - turret1.turretController.transform.position).magnitude;
+                float dist = (player.transform.position - turret.turretController.transform.position).magnitude;
                 if (dist < smallestDistance)
                 {
                     targetLocation = player.transform.position;
@@ -90,18 +90,18 @@ public class Turret2 : Extension {
                 }
             }
             // Shoot at end location
-            switch (turret1.turretController.activWeapon.type)
+            switch (turret.turretController.activWeapon.type)
             {
                 case WeaponType.Beam:
-                    newHeat = turret1.turretController.activWeapon.beamHeat;
+                    newHeat = turret.turretController.activWeapon.beamHeat;
                     // Heat rises by deltaTime per call while it is at or under maxBeamHeat and not
                     // cooling down. An infinite beam keeps the same heat. Past maxBeamHeat it cools
                     // down to zero before it heats up again.
-                    if (newHeat <= turret1.turretController.activWeapon.maxBeamHeat || turret1.turretController.activWeapon.coolingDown)
+                    if (newHeat <= turret.turretController.activWeapon.maxBeamHeat || turret.turretController.activWeapon.coolingDown)
                     {
-                        if (!turret1.turretController.activWeapon.coolingDown)
+                        if (!turret.turretController.activWeapon.coolingDown)
                         {
-                            if (!turret1.turretController.activWeapon.infiniteBeam)
+                            if (!turret.turretController.activWeapon.infiniteBeam)
                             {
                                 newHeat += Time.deltaTime;
                             }
@@ -114,21 +114,21 @@ public class Turret2 : Extension {
                             newHeat -= Time.deltaTime;
                             if (newHeat <= 0)
                             {
-                                turret1.turretController.activWeapon.coolingDown = false;
+                                turret.turretController.activWeapon.coolingDown = false;
                             }
                         }
                     }
-                    else turret1.turretController.activWeapon.coolingDown = true;
-                    turret1.turretController.activWeapon.beamHeat = newHeat;
+                    else turret.turretController.activWeapon.coolingDown = true;
+                    turret.turretController.activWeapon.beamHeat = newHeat;
 
                     break;
                 case WeaponType.Projectile:
                     // The next shot waits GetActualROF seconds. For example, at time 10 with 0.5
                     // the next shot is at 10.5.
-                    turret1.nextShotTime = Time.time + turret1.turretController.activWeapon.GetActualROF();
+                    turret.nextShotTime = Time.time + turret.turretController.activWeapon.GetActualROF();
                     break;
                 case WeaponType.Raycast:
-                    turret1.nextShotTime = Time.time + turret1.turretController.activWeapon.GetActualROF();
+                    turret.nextShotTime = Time.time + turret.turretController.activWeapon.GetActualROF();
                     break;
                 default:
                     Debug.LogError("Turret has unhandled WeaponType at CmdGetClosestTarget(string)");
