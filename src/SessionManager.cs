@@ -75,7 +75,7 @@ public class SessionManager : MonoBehaviour
 			serverList.Clear ();
 			foreach (MatchInfoSnapshot match in responseData)
 			{
-				GameObject serverListItemGO = (GameObject)Instantiate (serverListItem);
+				GameObject serverListItemGO = Instantiate (serverListItem);
 
 				//passe la room en paramettre de setup	
 				serverListItemGO.GetComponent<ServerBtn>().Setup(match, JoinServer);

@@ -85,7 +85,7 @@ namespace Prototype.NetworkLobby
 				
 				if (counter >= startIndex)
 				{
-					GameObject o = (GameObject)Instantiate(serverEntryPrefab);
+					GameObject o = Instantiate(serverEntryPrefab);
 					o.GetComponent<LobbyLANEntry>().Populate(entry, lobbyManager, counter % 2 == 0 ? OddServerColor : EvenServerColor);
 					o.transform.SetParent(serverListRect, false);
 				}
